@@ -30,6 +30,7 @@ namespace MiniGame
         {
             this.components = new System.ComponentModel.Container();
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(738, 786);
             this.Text = "Form1";
         }
 

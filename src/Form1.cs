@@ -85,6 +85,7 @@ namespace MiniGame
 
         public Form1()
         {
+            InitializeComponent();
             this.WindowState = FormWindowState.Maximized;
 
             this.Load += new EventHandler(Form1_Load);
