@@ -820,8 +820,8 @@ namespace MiniGame
                     // restart.
                     if (Images[r, c].Type == 2048)
                     {
-                        MessageBox.Show("You Won");
                         YouWon = 1;
+                        MessageBox.Show("You Won");
                         break;
                     }
                 }
