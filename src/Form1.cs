@@ -898,6 +898,7 @@ namespace MiniGame
             Checker = new int[n];
             Move = 0;
             Create = 0;
+            CountC = 0;
             YouLost = 0;
             YouWon = 0;
             ClickedV = 0;
@@ -1000,6 +1001,8 @@ namespace MiniGame
                     g2.DrawString("Best Score: " + BestScore, font, SB, 200, 10);
                 }
             }
+            font.Dispose();
+            SB.Dispose();
 
         }
 
@@ -1015,6 +1018,8 @@ namespace MiniGame
             DrawScene(g);
             Graphics g2 = this.CreateGraphics();
             g2.DrawImage(off, 0, 0);
+            g.Dispose();
+            g2.Dispose();
 
         }
     }
