@@ -14,7 +14,7 @@ namespace MiniGame
         Bitmap off;
         /// <summary>
         /// Source rectangles into the sprite sheet, one per tile value; rebuilt in StartGame from
-        /// Size.
+        /// CellSize.
         /// </summary>
         Rectangle rcS_2;
         Rectangle rcS_4;
@@ -44,11 +44,11 @@ namespace MiniGame
         /// Set to 1 when a slide or merge changes the board; CreateOne only adds a tile while it is
         /// 1.
         /// </summary>
-        int Move = 0;
+        int Moved = 0;
         int Create = 0;
         int Score = 0;
         int BestScore = 0;
-        int Size = 105;
+        int CellSize = 105;
         int YouLost = 0;
         int YouWon = 0;
         /// <summary>
@@ -112,7 +112,7 @@ namespace MiniGame
             // exists, so the loop ends.
             do
             {
-                if (Move == 1)
+                if (Moved == 1)
                 {
                     for (r = 0; r < n; r++)
                     {
@@ -243,7 +243,7 @@ namespace MiniGame
                                 Rectangle rcS = Images[r-1, c].rcS;
                                 Images[r-1, c].rcS = Images[r, c].rcS;
                                 Images[r, c].rcS = rcS;
-                                Move = 1;
+                                Moved = 1;
                             }
                         }
                     }
@@ -301,7 +301,7 @@ namespace MiniGame
                                  Images[r, c].Type = Images[r, c].Type * 2;
                                  Score = Score + Images[r, c].Type;
                                  CheckType(r, c, Images[r, c].Type);
-                                 Move = 1;
+                                 Moved = 1;
                                  // The gap left by the merge is bubbled to the bottom of the
                                  // column, so the next pair compared is the one that moved up.
                                  for(r2 = r + 1; r2 < n - 1; r2++)
@@ -326,7 +326,7 @@ namespace MiniGame
                  CreateOne();
                  CountC = 0;
                  ClickedV = 0;
-                 Move = 0;
+                 Moved = 0;
             }
         }
 
@@ -353,7 +353,7 @@ namespace MiniGame
                                 Rectangle rcS = Images[r + 1, c].rcS;
                                 Images[r + 1, c].rcS = Images[r, c].rcS;
                                 Images[r, c].rcS = rcS;
-                                Move = 1;
+                                Moved = 1;
                             }
                         }
                     }
@@ -402,7 +402,7 @@ namespace MiniGame
                                 Images[r, c].Type = Images[r, c].Type * 2;
                                 Score = Score + Images[r, c].Type;
                                 CheckType(r, c, Images[r, c].Type);
-                                Move = 1;
+                                Moved = 1;
                                 // The gap is bubbled toward row 0, keeping the remaining tiles
                                 // packed at the bottom.
                                 for (r2 = r - 1; r2 > 0;r2--)
@@ -425,7 +425,7 @@ namespace MiniGame
                 CreateOne();
                 CountC = 0;
                 ClickedV = 0;
-                Move = 0;
+                Moved = 0;
             }
         }
 
@@ -452,7 +452,7 @@ namespace MiniGame
                                 Rectangle rcS = Images[r, c - 1].rcS;
                                 Images[r, c - 1].rcS = Images[r, c].rcS;
                                 Images[r, c].rcS = rcS;
-                                Move = 1;
+                                Moved = 1;
                             }
                         }
                     }
@@ -499,7 +499,7 @@ namespace MiniGame
                                 Images[r, c].Type = Images[r, c].Type * 2;
                                 Score = Score + Images[r, c].Type;
                                 CheckType(r, c, Images[r, c].Type);
-                                Move = 1;
+                                Moved = 1;
                                 for (c2 = c + 1; c2 < n - 1; c2++)
                                 {
                                     int Type = Images[r, c2].Type;
@@ -520,7 +520,7 @@ namespace MiniGame
                 CreateOne();
                 CountC = 0;
                 ClickedH = 0;
-                Move = 0;
+                Moved = 0;
             }
         }
 
@@ -546,7 +546,7 @@ namespace MiniGame
                                 Rectangle rcS = Images[r, c + 1].rcS;
                                 Images[r, c + 1].rcS = Images[r, c].rcS;
                                 Images[r, c].rcS = rcS;
-                                Move = 1;
+                                Moved = 1;
                             }
                         }
                     }
@@ -595,7 +595,7 @@ namespace MiniGame
                                 Images[r, c].Type = Images[r, c].Type * 2;
                                 Score = Score + Images[r, c].Type;
                                 CheckType(r, c, Images[r, c].Type);
-                                Move = 1;
+                                Moved = 1;
                                 for (c2 = c - 1; c2 > 0; c2--)
                                 {
                                     int Type = Images[r, c2].Type;
@@ -616,7 +616,7 @@ namespace MiniGame
                 CreateOne();
                 CountC = 0;
                 ClickedH = 0;
-                Move = 0;
+                Moved = 0;
             }
         }
 
@@ -896,7 +896,7 @@ namespace MiniGame
             Score = 0;
 
             Checker = new int[n];
-            Move = 0;
+            Moved = 0;
             Create = 0;
             CountC = 0;
             YouLost = 0;
@@ -904,18 +904,18 @@ namespace MiniGame
             ClickedV = 0;
             ClickedH = 0;
             // Fixed positions of each tile value on the sprite sheet; all tiles share the same
-            // Size-square region.
-            rcS_2 = new Rectangle(151, 432, Size, Size);
-            rcS_4 = new Rectangle(272, 432, Size, Size);
-            rcS_8 = new Rectangle(393, 432, Size, Size);
-            rcS_16 = new Rectangle(393, 312, Size, Size);
-            rcS_32 = new Rectangle(272, 312, Size, Size);
-            rcS_64 = new Rectangle(151, 312, Size, Size);
-            rcS_128 = new Rectangle(30, 312, Size, Size);
-            rcS_256 = new Rectangle(30, 191, Size, Size);
-            rcS_512 = new Rectangle(151, 191, Size, Size);
-            rcS_1024 = new Rectangle(272, 191, Size, Size);
-            rcS_2048 = new Rectangle(393, 191, Size, Size);
+            // CellSize-square region.
+            rcS_2 = new Rectangle(151, 432, CellSize, CellSize);
+            rcS_4 = new Rectangle(272, 432, CellSize, CellSize);
+            rcS_8 = new Rectangle(393, 432, CellSize, CellSize);
+            rcS_16 = new Rectangle(393, 312, CellSize, CellSize);
+            rcS_32 = new Rectangle(272, 312, CellSize, CellSize);
+            rcS_64 = new Rectangle(151, 312, CellSize, CellSize);
+            rcS_128 = new Rectangle(30, 312, CellSize, CellSize);
+            rcS_256 = new Rectangle(30, 191, CellSize, CellSize);
+            rcS_512 = new Rectangle(151, 191, CellSize, CellSize);
+            rcS_1024 = new Rectangle(272, 191, CellSize, CellSize);
+            rcS_2048 = new Rectangle(393, 191, CellSize, CellSize);
             Images = new CActor[n, n];
             int Type = 1;
             int X = XB;
@@ -927,16 +927,16 @@ namespace MiniGame
 
                 for (c = 0; c < n; c++)
                 {
-                    // Cells are laid out edge to edge in steps of Size pixels, starting at (XB,
+                    // Cells are laid out edge to edge in steps of CellSize pixels, starting at (XB,
                     // YB).
-                    Images[r, c] = new CActor(0, new Rectangle(X, Y, Size, Size));
+                    Images[r, c] = new CActor(0, new Rectangle(X, Y, CellSize, CellSize));
                     Type = Type + 1;
 
-                    X = X + Size;
+                    X = X + CellSize;
                 }
 
 
-                Y = Y + Size;
+                Y = Y + CellSize;
             }
             
             Type = 1;
