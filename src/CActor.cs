@@ -11,10 +11,10 @@ namespace MiniGame
         public int Type;
         public Rectangle rcD;
         public Rectangle rcS;
-        public CActor(int pos, Rectangle rcD)
+        public CActor(int type, Rectangle rcD)
         {
-            // The first argument is the cell's value; 0 means empty.
-            Type = pos;
+            // 0 means an empty cell.
+            Type = type;
             this.rcD = rcD;
         }
     }

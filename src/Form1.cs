@@ -133,14 +133,14 @@ namespace MiniGame
                         int Y = R.Next(0, n);
                         if (Images[X, Y].Type == 0)
                         {
-                            int SelectTwoOrFore = R.Next(0, 2);
-                            if (SelectTwoOrFore == 0)
+                            int SelectTwoOrFour = R.Next(0, 2);
+                            if (SelectTwoOrFour == 0)
                             {
                                 Images[X, Y].rcS = rcS_2;
                                 Images[X, Y].Type = 2;
                             }
 
-                            if (SelectTwoOrFore == 1)
+                            if (SelectTwoOrFour == 1)
                             {
                                 Images[X, Y].rcS = rcS_4;
                                 Images[X, Y].Type = 4;
