@@ -917,7 +917,6 @@ namespace MiniGame
             rcS_1024 = new Rectangle(272, 191, CellSize, CellSize);
             rcS_2048 = new Rectangle(393, 191, CellSize, CellSize);
             Images = new CActor[n, n];
-            int Type = 1;
             int X = XB;
             int Y = YB;
 
@@ -930,7 +929,6 @@ namespace MiniGame
                     // Cells are laid out edge to edge in steps of CellSize pixels, starting at (XB,
                     // YB).
                     Images[r, c] = new CActor(0, new Rectangle(X, Y, CellSize, CellSize));
-                    Type = Type + 1;
 
                     X = X + CellSize;
                 }
@@ -939,9 +937,6 @@ namespace MiniGame
                 Y = Y + CellSize;
             }
             
-            Type = 1;
-            X = 0;
-            Y = 0;
 
             
             
